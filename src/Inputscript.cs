@@ -126,18 +126,16 @@ public class InputScript : MonoBehaviour
             shoots.Reload();
         }
 
-        // GetButtonDown is true for one frame only, so states 1 to 3 are set just on the press
-        // frame and 0 otherwise; PlayerMove.Update also writes currentState from held keys, so the
-        // value others read depends on which Update runs last.
-        if (Input.GetButtonDown("Sprint"))
+        // The state follows the held buttons, as PlayerMove.Update sets it from the same keys.
+        if (Input.GetButton("Sprint"))
         {
             player.currentState = 1;
         }
-        else if (Input.GetButtonDown("Crouch"))
+        else if (Input.GetButton("Crouch"))
         {
             player.currentState = 2;
         }
-        else if (Input.GetButtonDown("Prone"))
+        else if (Input.GetButton("Prone"))
         {
             player.currentState = 3;
         }

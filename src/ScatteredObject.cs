@@ -1,0 +1,7 @@
+/*
+ * One entry of ScatterRoot's list.
+ */
+[System.Serializable]
+public class ScatteredObject
+{
+}
