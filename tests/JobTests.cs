@@ -271,25 +271,30 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void MarchGoesInLineAtSpeedTwoAndFormationTakesTheStandPosition()
+    public void MarchGoesInLineAtSpeedTwoAndChargesAfterItsShotsAndFormationTakesTheStandPosition()
     {
         Start();
+        GameObject marching = scene.friends[0], standing = scene.friends[1];
+        marching.transform.position = new Vector3(-80, 1, 0);
+        scene.enemies[0].transform.position = new Vector3(-80, 1, 38);
         Type("");
-        AI marcher = scene.friends[0].GetComponent<AI>(), stander = scene.friends[1].GetComponent<AI>();
-        marcher.standPosition = new Vector3(-10, 1, 0);
+        AI marcher = marching.GetComponent<AI>(), stander = standing.GetComponent<AI>();
+        marcher.standPosition = At(marching);
+        marcher.shotsToCharge = 1;
         marcher.March();
         stander.standPosition = new Vector3(10, 1, 10);
         stander.whatWaypoint = 1;
         stander.GetInFormation();
-        Vector3 goal = new Vector3(-10, 1, At(marcher.wayPoint).z);
-        float before = Vector3.Distance(At(scene.friends[0]), goal);
-        Type("*50");
-        Assert.Equal(2, before - Vector3.Distance(At(scene.friends[0]), goal), 1);
-        Type("*200");
+        Assert.Equal(2, Along(marching, 2, "*50"), 1);
+        for (int i = 0; i < 500 && !marcher.meleeCharge; i++)
+            Type("");
+        Assert.True(marcher.meleeCharge);
         Assert.True(marcher.isInLine);
+        Assert.Equal(1, marching.GetComponent<AudioSource>().plays);
+        Type("*200");
         Assert.Same(scene.flags[1], stander.wayPoint);
-        Assert.Equal(10, At(scene.friends[1]).x, 1);
-        Assert.Equal(10, At(scene.friends[1]).z, 1);
+        Assert.Equal(10, At(standing).x, 1);
+        Assert.Equal(10, At(standing).z, 1);
     }
 
     [Fact]
