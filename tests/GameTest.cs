@@ -51,5 +51,16 @@ public abstract class GameTest : IDisposable
         return At(g)[axis] - before;
     }
 
+    /// <summary>Sets a bot of each team apart, far from the rest, and runs until one of them is down.</summary>
+    protected (GameObject winner, GameObject loser) Duel(float apart, int frames)
+    {
+        GameObject blue = scene.friends[0], red = scene.enemies[0];
+        blue.transform.position = new Vector3(-80, 1, 0);
+        red.transform.position = new Vector3(-80, 1, apart);
+        for (int i = 0; i < frames && blue.activeSelf && red.activeSelf; i++)
+            Type("");
+        return blue.activeSelf ? (blue, red) : (red, blue);
+    }
+
     public void Dispose() => File.Delete(prefs);
 }

@@ -257,14 +257,9 @@ public class JobTests : GameTest
     public void BotsOfTheTwoTeamsFaceAndShootEachOther()
     {
         Start();
-        GameObject blue = scene.friends[0], red = scene.enemies[0];
-        blue.transform.position = new Vector3(-80, 1, 0);
-        red.transform.position = new Vector3(-80, 1, 35);
-        for (int i = 0; i < 2000 && blue.activeSelf && red.activeSelf; i++)
-            Type("");
-        GameObject winner = blue.activeSelf ? blue : red, loser = blue.activeSelf ? red : blue;
+        var (winner, loser) = Duel(35, 2000);
         Assert.Equal("Dead", loser.tag);
-        Assert.Equal(2, loser == red ? scene.teamOne.bots : scene.teamTwo.bots);
+        Assert.Equal(2, winner == scene.friends[0] ? scene.teamOne.bots : scene.teamTwo.bots);
         Assert.Equal(1, winner.GetComponent<AudioSource>().plays);
         Assert.Equal(1, winner.GetComponent<Animator>().triggers["inReload"]);
         Assert.True(Vector3.Dot(winner.transform.forward, (At(loser) - At(winner)).normalized) > 0.9f);

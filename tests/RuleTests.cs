@@ -95,13 +95,8 @@ public class RuleTests : GameTest
     public void BotsWithinFiveFightWithTheBladeInsteadOfShooting()
     {
         Start();
-        GameObject blue = scene.friends[0], red = scene.enemies[0];
-        blue.transform.position = new Vector3(-80, 1, 0);
-        red.transform.position = new Vector3(-80, 1, 4);
-        for (int i = 0; i < 500 && blue.activeSelf && red.activeSelf; i++)
-            Type("");
-        GameObject winner = blue.activeSelf ? blue : red;
-        Assert.False(blue.activeSelf && red.activeSelf);
+        var (winner, loser) = Duel(4, 500);
+        Assert.False(loser.activeSelf);
         Assert.Equal(1, winner.GetComponent<Animator>().triggers["inMelee"]);
         Assert.Equal(0, winner.GetComponent<AudioSource>().plays);
     }
