@@ -77,13 +77,6 @@ namespace UnityEngine
 
         public void MovePosition(Vector3 p) => target = p;
 
-        internal override Component Copy()
-        {
-            var copy = (Rigidbody)base.Copy();
-            copy.contacts = new List<Collider>();
-            return copy;
-        }
-
         public override string View() => $"body velocity {velocity}";
 
         internal void Step(float dt, List<Collider> solid)
