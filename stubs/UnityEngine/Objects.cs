@@ -61,8 +61,8 @@ namespace UnityEngine
                                               System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 {
                     object value = f.GetValue(c);
-                    if (value is Object o && map.TryGetValue(o, out Object mapped))
-                        f.SetValue(c, mapped);
+                    if (value is Object)
+                        f.SetValue(c, Mapped(value, map));
                     else if (value is Array array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
                         var copy = Array.CreateInstance(f.FieldType.GetElementType(), array.Length);
