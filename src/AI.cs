@@ -185,7 +185,7 @@ public class AI : MonoBehaviour
                 if (Physics.Raycast(shotPositions.position, targetDir, out hit, 500.0f))
                 {
                     AI ai = hit.transform.GetComponent<AI>();
-                    if (ai != null)
+                    if (ai != null || hit.transform.gameObject == targets)
                     {
                         reduceStop = 0;
                     }
@@ -454,7 +454,7 @@ public class AI : MonoBehaviour
 
                 waypointPos = new Vector3(wayPoint.transform.position.x + UnityEngine.Random.Range(-20f, 20f), wayPoint.transform.position.y - 2, wayPoint.transform.position.z + UnityEngine.Random.Range(-20f, 20f));
             }
-            else
+            else if (caps.Count > 1)
             {
                 PickNewWayPoint();
             }

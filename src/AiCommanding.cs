@@ -6,7 +6,7 @@ public class AiCommanding : MonoBehaviour
 {
     public bool isCommanding;
     private List<Collider> Units = new List<Collider>();
-    private Collider[] hitColider;
+    private Collider[] hitColider = new Collider[0];
     public LayerMask blue;
     public LayerMask red;
     private LayerMask detectionLayer;
@@ -55,7 +55,7 @@ public class AiCommanding : MonoBehaviour
             {
                 print("raycast HIT");
                 guardMode = true;
-                foreach (var target in hitColider)
+                foreach (var target in Units)
                 {
 
                     AI ai = target.GetComponent<AI>();
@@ -91,7 +91,7 @@ public class AiCommanding : MonoBehaviour
         {
             isLooseFollow = !isLooseFollow;
         }
-        foreach (Collider target in hitColider)
+        foreach (Collider target in Units)
         {
             AI ai = target.GetComponent<AI>();
             if (ai != null)
@@ -107,7 +107,7 @@ public class AiCommanding : MonoBehaviour
         {
             isAiWander = !isAiWander;
         }
-        foreach (Collider target in hitColider)
+        foreach (Collider target in Units)
         {
             AI ai = target.GetComponent<AI>();
             if (ai != null)
@@ -123,7 +123,7 @@ public class AiCommanding : MonoBehaviour
         {
             guardMode = !guardMode;
         }
-        foreach (Collider target in hitColider)
+        foreach (Collider target in Units)
         {
             AI ai = target.GetComponent<AI>();
             if (ai != null)

@@ -36,7 +36,7 @@ public class ArmColior : MonoBehaviour
         {
             if (arm != null)
             {
-                mater = new Material[] { skin, blue, red};
+                mater = new Material[] { skin, blue, white};
                 arm.materials = mater;
             }
         }

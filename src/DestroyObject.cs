@@ -11,6 +11,6 @@ public class DestroyObject : MonoBehaviour
     private IEnumerator Wait()
     {
         yield return new WaitForSeconds(200);
-        gameObject.SetActive(false);
+        Destroy(gameObject);
     }
 }

@@ -120,7 +120,7 @@ public class JobTests : GameTest
         Assert.Empty(Shown("Bullet(Clone)"));
         Assert.All(leftovers, g => Assert.True(g.activeSelf));
         Type("*9600");
-        Assert.All(leftovers, g => Assert.False(g.activeSelf));
+        Assert.All(leftovers, g => Assert.DoesNotContain(g, Engine.objects));
     }
 
     [Fact]
@@ -185,7 +185,7 @@ public class JobTests : GameTest
         Type("");
         Assert.Equal("Team2", scene.player.tag);
         Assert.Equal(13, scene.player.layer);
-        Assert.Equal("Skin Blue Red", string.Join(" ", scene.arms.GetComponent<SkinnedMeshRenderer>().materials.AsEnumerable()));
+        Assert.Equal("Skin Blue White", string.Join(" ", scene.arms.GetComponent<SkinnedMeshRenderer>().materials.AsEnumerable()));
     }
 
     [Fact]
@@ -237,7 +237,9 @@ public class JobTests : GameTest
         Start();
         var commanding = scene.player.GetComponent<AiCommanding>();
         var bots = scene.friends.Select(f => f.GetComponent<AI>()).ToList();
-        Type("*2", "Alpha4", "");
+        Type("*2", "Alpha5", "Alpha6", "Alpha7");
+        Assert.DoesNotContain("Exception", Printed);
+        Type("Alpha4", "");
         Assert.All(bots, b => Assert.True(b.isFollowingPlayer));
         Assert.Equal(4, commanding.numOfBots);
         Type("MouseY=-30", "Alpha8");

@@ -89,6 +89,12 @@ public class RuleTests : GameTest
         Type("*2");
         Assert.Same(other, walker.wayPoint);
         Assert.Same(held, posted.wayPoint);
+        walker.caps.Remove(held);
+        walker.currentWayPoint = 0;
+        other.tag = "Blue";
+        scene.friends[0].transform.position = At(other);
+        Type("*2");
+        Assert.Same(other, walker.wayPoint);
     }
 
     [Fact]

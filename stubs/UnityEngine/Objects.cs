@@ -93,6 +93,13 @@ namespace UnityEngine
                     return found;
             return null;
         }
+
+        /// <summary>Takes a game object and its children out of the running scene for good.</summary>
+        public static void Destroy(Object obj)
+        {
+            if (obj is GameObject g)
+                Engine.Prefab(g);
+        }
     }
 
     public class GameObject : Object
