@@ -22,12 +22,12 @@ public class AiCommanding : MonoBehaviour
     public int numOfBots;
     private float checkRate = 5f;
     private float nextCheck;
-    private Weapon shoot;
+    private Weapon weapon;
     private int num;
 
     private void Start()
     {
-        shoot = FindObjectOfType<Weapon>();
+        weapon = FindObjectOfType<Weapon>();
     }
 
     public void FormALine()
@@ -49,9 +49,9 @@ public class AiCommanding : MonoBehaviour
     {
         if (hasTroops)
         {
-            shoot = FindObjectOfType<Weapon>();
+            weapon = FindObjectOfType<Weapon>();
             RaycastHit hit;
-            if (Physics.Raycast(shoot.shotPosition.position, shoot.shotPosition.forward, out hit, 400.0f))
+            if (Physics.Raycast(weapon.shotPosition.position, weapon.shotPosition.forward, out hit, 400.0f))
             {
                 print("raycast HIT");
                 guardMode = true;

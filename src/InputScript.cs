@@ -20,7 +20,7 @@ public class InputScript : MonoBehaviour
     Aim aim;
     Recoil recoil;
     Weapons weapons;
-    Weapon shoots;
+    Weapon weapon;
     LocalAnimation localAnim;
     AiCommanding comanding;
     public Animator switchAnim;
@@ -32,7 +32,7 @@ public class InputScript : MonoBehaviour
         aim = FindObjectOfType<Aim>();
         recoil = FindObjectOfType<Recoil>();
         weapons = FindObjectOfType<Weapons>();
-        shoots = FindObjectOfType<Weapon>();
+        weapon = FindObjectOfType<Weapon>();
         localAnim = FindObjectOfType<LocalAnimation>();
         comanding = FindObjectOfType<AiCommanding>();
         
@@ -50,14 +50,14 @@ public class InputScript : MonoBehaviour
             // Shooting and melee are refused while the state is 1 (sprint).
             if (player.currentState != 1)
             {
-                shoots = FindObjectOfType<Weapon>();
-                shoots.Shoot();
+                weapon = FindObjectOfType<Weapon>();
+                weapon.Shoot();
             }
 
         }
         if (Input.GetButtonDown("Aim"))
         {
-            shoots = FindObjectOfType<Weapon>();
+            weapon = FindObjectOfType<Weapon>();
             aim.IsAiming();
 
         }
@@ -86,22 +86,22 @@ public class InputScript : MonoBehaviour
         {
             if (player.currentState != 1)
             {
-                shoots = FindObjectOfType<Weapon>();
-                shoots.MeleeAttack();
+                weapon = FindObjectOfType<Weapon>();
+                weapon.MeleeAttack();
             }
 
         }
         if (Input.GetButtonDown("Weapon1"))
         {
-            shoots = FindObjectOfType<Weapon>();
+            weapon = FindObjectOfType<Weapon>();
             // A switch starts only with a weapon present, no reload running, no switch in progress
             // and no sprinting; the flag blocks repeats until the coroutine ends.
-            if (shoots != null && !shoots.isReload && !isSwitching && player.currentState != 1)
+            if (weapon != null && !weapon.isReload && !isSwitching && player.currentState != 1)
             {
                 // The current weapon's settings and animator are applied again now; the incoming
                 // weapon applies its own when Weapons.Weapon1 activates it.
                 localAnim.NewWeapon();
-                shoots.OnActive();
+                weapon.OnActive();
                 isSwitching = true;
                 StartCoroutine(SwitchWeapons());
                 switchAnim.SetTrigger("switch");
@@ -109,8 +109,8 @@ public class InputScript : MonoBehaviour
         }
         else if (Input.GetButtonDown("Weapon2"))
         {
-            shoots = FindObjectOfType<Weapon>();
-            if (shoots != null && !shoots.isReload && !isSwitching && player.currentState != 1)
+            weapon = FindObjectOfType<Weapon>();
+            if (weapon != null && !weapon.isReload && !isSwitching && player.currentState != 1)
             {
                 isSwitching = true;
                 StartCoroutine(SwitchWeapon());
@@ -122,8 +122,8 @@ public class InputScript : MonoBehaviour
 
         if (Input.GetButtonDown("Reload"))
         {
-            shoots = FindObjectOfType<Weapon>();
-            shoots.Reload();
+            weapon = FindObjectOfType<Weapon>();
+            weapon.Reload();
         }
 
         // The state follows the held buttons, as PlayerMove.Update sets it from the same keys.

@@ -16,16 +16,16 @@ public class LocalAnimation : MonoBehaviour
 {
     PlayerMove state;
     public Animator anim;
-    Weapon shoots;
+    Weapon weapon;
 
     void Start()
     {
         state = FindObjectOfType<PlayerMove>();
-        shoots = FindObjectOfType<Weapon>();
+        weapon = FindObjectOfType<Weapon>();
     }
     public void NewWeapon()
     {
-        shoots = FindObjectOfType<Weapon>();
+        weapon = FindObjectOfType<Weapon>();
     }
     // Update is called once per frame
     void Update()
@@ -56,7 +56,7 @@ public class LocalAnimation : MonoBehaviour
             anim.SetBool("IsWalking", true);
             // While reloading, the playback speed is left alone so the reload animation is not
             // slowed.
-            if (!shoots.isReload)
+            if (!weapon.isReload)
             {
                 anim.speed = 0.8f;
             }
@@ -64,7 +64,7 @@ public class LocalAnimation : MonoBehaviour
         if (state.currentSpeed != 0 && state.currentState == 3 || state.currentStraffe != 0 && state.currentState == 3)
         {
             anim.SetBool("IsWalking", true);
-            if (!shoots.isReload)
+            if (!weapon.isReload)
             {
                 anim.speed = 0.5f;
             }

@@ -62,10 +62,10 @@ public class Weapons : MonoBehaviour
         weapon2s.SetActive(false);
         // FindObjectOfType skips inactive objects, so with the other weapon hidden this finds the
         // one just shown, provided no other active Weapon exists.
-        Weapon jk = FindObjectOfType<Weapon>();
-        if (jk != null)
+        Weapon weapon = FindObjectOfType<Weapon>();
+        if (weapon != null)
         {
-            jk.OnActive();
+            weapon.OnActive();
         }
     }
     public void Weapon2()
@@ -74,11 +74,11 @@ public class Weapons : MonoBehaviour
         currentWeapon = 2;
         weapon1s.SetActive(false);
         weapon2s.SetActive(true);
-        Weapon jk = FindObjectOfType<Weapon>();
-        if (jk != null)
+        Weapon weapon = FindObjectOfType<Weapon>();
+        if (weapon != null)
         {
             print("called4");
-            jk.OnActive();
+            weapon.OnActive();
         }
     }
     public void Weapon3()
