@@ -103,7 +103,7 @@ public class InputScript : MonoBehaviour
                 localAnim.NewWeapon();
                 weapon.OnActive();
                 isSwitching = true;
-                StartCoroutine(SwitchWeapons());
+                StartCoroutine(SwitchToWeapon1());
                 switchAnim.SetTrigger("switch");
             }
         }
@@ -113,7 +113,7 @@ public class InputScript : MonoBehaviour
             if (weapon != null && !weapon.isReload && !isSwitching && player.currentState != 1)
             {
                 isSwitching = true;
-                StartCoroutine(SwitchWeapon());
+                StartCoroutine(SwitchToWeapon2());
                 switchAnim.SetTrigger("switch");
             }
 
@@ -152,7 +152,7 @@ public class InputScript : MonoBehaviour
     /// Waits for the switch animation before swapping, then keeps isSwitching set for a further 0.4
     /// s.
     /// </summary>
-    IEnumerator SwitchWeapons()
+    IEnumerator SwitchToWeapon1()
     {
         yield return new WaitForSeconds(.5f);
         print("called3");
@@ -160,7 +160,7 @@ public class InputScript : MonoBehaviour
         yield return new WaitForSeconds(.4f);
         isSwitching = false;
     }
-    IEnumerator SwitchWeapon()
+    IEnumerator SwitchToWeapon2()
     {
         yield return new WaitForSeconds(.5f);
         print("called3");
