@@ -33,7 +33,7 @@ public class PlayerMove : MonoBehaviour
     public float jump = 20f;
     Rigidbody rb;
     Vector3 velocitys;
-    float lerp, lerp2;
+    float lerpCam, lerpCap;
     float time;
     void Start()
     {
@@ -61,17 +61,17 @@ public class PlayerMove : MonoBehaviour
         {
             currentState = 0;
         }
-        var move2 = Input.GetAxis("Vertical");
-        var move = Input.GetAxis("Horizontal");
+        var translationz = Input.GetAxis("Vertical");
+        var translationx = Input.GetAxis("Horizontal");
         // Velocity uses the speed set by last frame's SetCurrentState. Walking forward at speed 5
         // with speedy 0.7 gives 3.5 units per second; full sideways input gives 5 × 0.8 × 0.7 =
         // 2.8.
-        Vector3 x = transform.forward * move2 * speed * speedy;
-        Vector3 z = transform.right * move * speed * slowSideways * speedy;
+        Vector3 verticalMovement = transform.forward * translationz * speed * speedy;
+        Vector3 horizontalMovement = transform.right * translationx * speed * slowSideways * speedy;
         // These leave out speedy, so a full forward walk reports 5 rather than 3.5.
-        currentSpeed = move2 * speed;
-        currentStraffe = move * speed * slowSideways;
-        velocitys = z + x;
+        currentSpeed = translationz * speed;
+        currentStraffe = translationx * speed * slowSideways;
+        velocitys = horizontalMovement + verticalMovement;
         if (Input.GetKeyDown("escape"))
             Cursor.lockState = CursorLockMode.None;
         SetCurrentState();
@@ -124,16 +124,16 @@ public class PlayerMove : MonoBehaviour
         // jumping. At 2 per second each transition completes in 0.5 s.
         if (oldState != currentState)
         {
-            oldCap = lerp2;
-            oldCam = lerp;
+            oldCap = lerpCap;
+            oldCam = lerpCam;
             oldState = currentState;
             time = 0;
         }
-        lerp = Mathf.Lerp(oldCam, newCam, time);
-        lerp2 = Mathf.Lerp(oldCap, newCap, time);
+        lerpCam = Mathf.Lerp(oldCam, newCam, time);
+        lerpCap = Mathf.Lerp(oldCap, newCap, time);
         time = time + 2f * Time.deltaTime;
-        capsule.height = lerp2;
-        MainCam.transform.localPosition = new Vector3(0, lerp, 0);
+        capsule.height = lerpCap;
+        MainCam.transform.localPosition = new Vector3(0, lerpCam, 0);
         
     }
     public void Jump()
