@@ -33,9 +33,9 @@ public class Recoil : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Lerpp();
+        Recenter();
     }
-    void Lerpp()
+    void Recenter()
     {
         
        
