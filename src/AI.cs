@@ -42,8 +42,8 @@ public class AI : MonoBehaviour
     private AudioClip shootClip;
     private Vector3 waypointPos;
     private Vector3 wayPointPosition;
-    private float theNextCheck;
-    private float theCheckRate;
+    private float nextWanderCheck;
+    private float wanderCheckRate;
     private GameObject[] possibleWaypoints;
     public List<GameObject> caps = new List<GameObject>();
     private float checkRate;
@@ -101,7 +101,7 @@ public class AI : MonoBehaviour
         team2 = FindObjectOfType<TeamTwo>();
         team1 = FindObjectOfType<TeamOne>();
         checkRate = UnityEngine.Random.Range(0.8f, 1.2f);
-        theCheckRate = UnityEngine.Random.Range(12f, 15f);
+        wanderCheckRate = UnityEngine.Random.Range(12f, 15f);
         agent.stoppingDistance = 30f;
 
         if (gameObject.CompareTag("Team1"))
@@ -472,9 +472,9 @@ public class AI : MonoBehaviour
 
     private void Wander()
     {
-        if (Time.time > theNextCheck)
+        if (Time.time > nextWanderCheck)
         {
-            theNextCheck = Time.time + theCheckRate;
+            nextWanderCheck = Time.time + wanderCheckRate;
             if (!isInLine && !isInFormation && !looseFollow)
             {
                 waypointPos = new Vector3(wayPoint.transform.position.x + UnityEngine.Random.Range(-20f, 20f), wayPoint.transform.position.y - 2, wayPoint.transform.position.z + UnityEngine.Random.Range(-20f, 20f));
