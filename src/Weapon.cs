@@ -97,9 +97,8 @@ public class Weapon : MonoBehaviour
                 {
                     
                     projectilesFired++;
-                    GameObject ProjectileInstance;
-                    ProjectileInstance = Instantiate(bullet, shotPosition.position, shotPosition.rotation) as GameObject;
-                    Bullet bulletScript = ProjectileInstance.GetComponent<Bullet>();
+                    GameObject projectileInstance = Instantiate(bullet, shotPosition.position, shotPosition.rotation);
+                    Bullet bulletScript = projectileInstance.GetComponent<Bullet>();
                     bulletScript.shotPositioning = shotPosition;
                     bulletScript.GO();
                 }
