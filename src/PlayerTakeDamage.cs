@@ -49,7 +49,7 @@ public class PlayerTakeDamage : MonoBehaviour
             tags = "Team2";
             layers = 13;
         }
-        gameObject.tag = $"{tags}";
+        gameObject.tag = tags;
         gameObject.layer = layers;
     }
 
