@@ -53,9 +53,9 @@ public class SpectateCamMove : MonoBehaviour
 		
 		
 		
-        float verticall = Input.GetAxis("Mouse ScrollWheel");
-        print(verticall);
-        transform.position = new Vector3(transform.position.x, transform.position.y + verticall * Time.deltaTime * vertSpeed, transform.position.z);
+        float scroll = Input.GetAxis("Mouse ScrollWheel");
+        print(scroll);
+        transform.position = new Vector3(transform.position.x, transform.position.y + scroll * Time.deltaTime * vertSpeed, transform.position.z);
         
 
 
