@@ -559,8 +559,7 @@ public class AI : MonoBehaviour
         {
             team1.BotDied();
         }
-        Quaternion botRotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z);
-        Instantiate(ragDoll[0], new Vector3(transform.position.x, transform.position.y + 0.9f, transform.position.z), botRotation);
+        Instantiate(ragDoll[0], new Vector3(transform.position.x, transform.position.y + 0.9f, transform.position.z), transform.rotation);
         gameObject.SetActive(false);
     }
 
